@@ -92,11 +92,11 @@ namespace TeltaFen.UI
             // Centred on the game UI; its children are placed from its top-left corner.
             var rect = (RectTransform)window.transform;
             rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(0.5f, 0.5f);
-            rect.anchoredPosition = Vector2.zero;
             window.AddComponent<Image>().color = new Color(0.08f, 0.12f, 0.18f, 0.95f);
 
+            var row = new Vector2(Width - 2f * Margin, RowHeight);
             float y = Margin;
-            Widgets.Label(rect, L10n.Pick("悠米面板", "Jalnomex Panel"), new Vector2(Margin, y), new Vector2(Width - 2f * Margin, RowHeight)).fontSize = 18;
+            Widgets.Label(rect, L10n.Pick("悠米面板", "Jalnomex Panel"), new Vector2(Margin, y), row).fontSize = 18;
             y += RowHeight + Spacing;
             float x = Margin;
             foreach (var page in UIPanel.Pages)
@@ -121,15 +121,14 @@ namespace TeltaFen.UI
                 foreach (var item in current.Items)
                 {
                     var topLeft = new Vector2(Margin, y);
-                    var size = new Vector2(Width - 2f * Margin, RowHeight);
                     var checkbox = item as CheckboxItem;
                     var button = item as ButtonItem;
                     if (checkbox != null)
-                        Widgets.Toggle(rect, item.Text, checkbox.Entry.Value, topLeft, size, value => checkbox.Entry.Value = value);
+                        Widgets.Toggle(rect, item.Text, checkbox.Entry.Value, topLeft, row, value => checkbox.Entry.Value = value);
                     else if (button != null)
                         Widgets.Button(rect, item.Text, topLeft, new Vector2(button.Width > 0f ? button.Width : ButtonWidth, RowHeight), () => button.OnClick());
                     else
-                        Widgets.Label(rect, item.Text, topLeft, size);
+                        Widgets.Label(rect, item.Text, topLeft, row);
                     y += RowHeight + Spacing;
                 }
             }
