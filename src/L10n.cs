@@ -1,7 +1,4 @@
 using System.Globalization;
-using BepInEx;
-using HarmonyLib;
-using TeltaFen.UI;
 
 namespace TeltaFen
 {
