@@ -71,12 +71,12 @@ namespace TeltaFen.UI
             // 头是一个椭圆加两个三角形耳朵;眼睛(两个椭圆)和鼻子(一个三角形)挖空。
             // The head is an ellipse plus two triangular ears; the eyes (two ellipses)
             // and the nose (one triangle) are cut out.
-            bool sharedShape = Ellipse(x, y, 0.00f, -0.14f, 0.80f, 0.64f)
+            bool silhouette = Ellipse(x, y, 0.00f, -0.14f, 0.80f, 0.64f)
                 || Triangle(x, y, -0.74f, 0.00f, -0.62f, 0.92f, -0.12f, 0.45f)
                 || Triangle(x, y, 0.74f, 0.00f, 0.62f, 0.92f, 0.12f, 0.45f);
             // Samples outside the head and ears stay transparent before the eye and nose cut-outs
             // are tested.
-            if (!sharedShape)
+            if (!silhouette)
                 return false;
             bool eyes = Ellipse(x, y, -0.32f, -0.08f, 0.12f, 0.17f) || Ellipse(x, y, 0.32f, -0.08f, 0.12f, 0.17f);
             bool nose = Triangle(x, y, -0.09f, -0.31f, 0.09f, -0.31f, 0.00f, -0.42f);
