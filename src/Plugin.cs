@@ -19,7 +19,7 @@ namespace TeltaFen
     /// Other mods register a page here - a block of content with a title and controls - and
     /// the panel only shows the window, draws the tabs and the button.
     /// </summary>
-    [BepInPlugin("com.jalnomex.dsp.teltafen", "TeltaFen", "0.0.0")]
+    [BepInPlugin(Guid, "TeltaFen", Version)]
     public class Plugin : BaseUnityPlugin
     {
         public const string Guid = "com.jalnomex.dsp.teltafen";

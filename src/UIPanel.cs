@@ -9,7 +9,7 @@ namespace TeltaFen
         /// Same value as Plugin.Guid, so client mods can name the dependency without referencing
         /// the plugin class.
         /// </summary>
-        public const string Guid = "com.jalnomex.dsp.teltafen";
+        public const string Guid = Plugin.Guid;
         public const int ApiVersion = 3;
 
         /// <summary>
